@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
-public class Purchaser : MonoBehaviour
+public class Purchaser : MonoBehaviour, IStoreListener
 {
     //There product id's should match with the sku's in google play console and product ids in app store connect.
     public static string gun1Key = "com.fg.police.robot1";
@@ -25,7 +25,11 @@ public class Purchaser : MonoBehaviour
         // If we haven't set up the Unity Purchasing reference
         if (m_StoreController == null)
         {
-            checkProductPurchase();
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+            builder.AddProduct(gun1Key, ProductType.NonConsumable);
+            builder.AddProduct(gun2Key, ProductType.NonConsumable);
+            builder.AddProduct(removeAdKey, ProductType.NonConsumable);
+            UnityPurchasing.Initialize(this, builder);
         }
 
         gunLock();
@@ -41,7 +45,7 @@ public class Purchaser : MonoBehaviour
 
     void lockCode(int gun) {
        
-        if (PlayerPrefs.GetString("Gun" + gun, "no").Equals("yes"))
+        if (PlayerPrefs.GetString("Car" + gun, "no").Equals("yes"))
         {
             gunLockImage[gun-1].SetActive(false);
         }
@@ -79,7 +83,7 @@ public class Purchaser : MonoBehaviour
             {
                 if (m_StoreController.products.WithID(keysList[i]).hasReceipt == true)
                 {
-                    PlayerPrefs.SetString("Gun" + (i + 1), "yes");
+                    PlayerPrefs.SetString("Car" + (i + 1), "yes");
                 }
 
                 //remove ad
@@ -137,6 +141,9 @@ public class Purchaser : MonoBehaviour
         m_StoreController = controller;
         // Store specific subsystem, for accessing device-specific store features.
         m_StoreExtensionProvider = extensions;
+
+        checkProductPurchase();
+        gunLock();
     }
 
 
