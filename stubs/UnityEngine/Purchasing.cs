@@ -6,10 +6,10 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.Purchasing {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum ProductType { NonConsumable }
+	public enum InitializationFailureReason { PurchasingUnavailable }
+	public enum PurchaseFailureReason { PurchasingUnavailable }
+	public enum PurchaseProcessingResult { Complete }
 
 	public interface IStoreListener {
 		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
