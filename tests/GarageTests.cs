@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -7,8 +8,9 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class GarageTests {
-	// Opens the garage of the start with a saved game of its own.
+	// Opens the garage of the start with a saved game of its own, as a new run of the game: purchasing not yet set up.
 	static TruckScript Garage(string prefs = "") {
+		typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		PlayerPrefs.path = Path.GetTempFileName();
 		File.WriteAllText(PlayerPrefs.path, prefs);
 		Scenes.Load(1);
