@@ -82,7 +82,7 @@ public static class Program {
 		Console.WriteLine("isMove: " + Global.isMove + ", animationValue: " + Global.animationValue);
 		Console.WriteLine("walk sound: " + (Scenes.joystick.GetComponent<AudioSource>().isPlaying ? "playing" : "off"));
 		Console.WriteLine("turret faces: " + Scenes.turret.transform.TransformDirection(new Vector3(0, 0, 1)));
-		foreach (GameObject r in GameObject.FindGameObjectsWithTag("Rocket").Where(g => g != Scenes.turret.rlRocket))
+		foreach (GameObject r in Scenes.Rockets())
 			Console.WriteLine("rocket: " + r.name + ", second child " + r.transform.GetChild(1).gameObject.name + ", velocity " + r.GetComponent<Rigidbody>().velocity);
 	}
 }

@@ -1,5 +1,6 @@
 // The host's part that Unity's editor scenes play: the garage (level 1) and the play level (level 2)
 // built out of the game's components with their fields set. The art is blank placeholders.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,6 +16,11 @@ public static class Scenes {
 		level = index;
 		if (index == 1) Garage();
 		if (index == 2) Play();
+	}
+
+	// The rockets the turret has fired that are still alive (the prefab itself is not one).
+	public static GameObject[] Rockets() {
+		return GameObject.FindGameObjectsWithTag("Rocket").Where(g => g != turret.rlRocket).ToArray();
 	}
 
 	static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,10 +22,6 @@ public class PlayTests {
 
 	static void Wait(float seconds) {
 		for (float t = 0; t < seconds; t += Time.deltaTime) Engine.Frame();
-	}
-
-	static GameObject[] Rockets() {
-		return GameObject.FindGameObjectsWithTag("Rocket").Where(g => g != Scenes.turret.rlRocket).ToArray();
 	}
 
 	[Fact]
@@ -96,17 +91,17 @@ public class PlayTests {
 		ShootRocket turret = Scenes.turret;
 		Assert.Equal(0.707f, turret.transform.TransformDirection(new Vector3(0, 0, 1)).x, 3);
 		Wait(0.9f);
-		Assert.Empty(Rockets());
+		Assert.Empty(Scenes.Rockets());
 		Wait(0.2f);
-		GameObject rocket = Assert.Single(Rockets());
+		GameObject rocket = Assert.Single(Scenes.Rockets());
 		Assert.Equal("Turret", rocket.transform.GetChild(1).gameObject.name);
 		Vector3 push = rocket.GetComponent<Rigidbody>().velocity;
 		Assert.True(push.x > 0 && push.z > 0);
 		Wait(1.5f);
 		Assert.False(rocket);
-		Assert.Empty(Rockets());
+		Assert.Empty(Scenes.Rockets());
 		Wait(1.5f);
-		Assert.Single(Rockets());
+		Assert.Single(Scenes.Rockets());
 	}
 
 	[Fact]
@@ -115,17 +110,17 @@ public class PlayTests {
 		GameObject robot = GameObject.Find("Robot"), car = GameObject.Find("Car");
 		robot.transform.position = new Vector3(30, 0, 0);
 		Wait(1.1f);
-		Assert.Empty(Rockets());
+		Assert.Empty(Scenes.Rockets());
 		robot.SetActive(false);
 		Wait(3);
 		Assert.Equal(-1, Scenes.turret.transform.TransformDirection(new Vector3(0, 0, 1)).x, 3);
-		Assert.True(Assert.Single(Rockets()).GetComponent<Rigidbody>().velocity.x < 0);
+		Assert.True(Assert.Single(Scenes.Rockets()).GetComponent<Rigidbody>().velocity.x < 0);
 
 		Play(j => { GameObject.Find("Robot").SetActive(false); GameObject.Find("Car").SetActive(false); });
 		Wait(1.1f);
 		GameObject.Find("Robot").SetActive(true);
 		Wait(3);
-		Assert.Empty(Rockets());
+		Assert.Empty(Scenes.Rockets());
 	}
 
 	[Fact]

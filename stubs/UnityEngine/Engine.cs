@@ -52,8 +52,10 @@ namespace UnityEngine {
 				loaded = path;
 				prefs = new Dictionary<string, string>();
 				if (File.Exists(path))
-					foreach (string line in File.ReadAllLines(path))
-						if (line.Contains('=')) prefs[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);
+					foreach (string line in File.ReadAllLines(path)) {
+						int eq = line.IndexOf('=');
+						if (eq >= 0) prefs[line.Substring(0, eq)] = line.Substring(eq + 1);
+					}
 			}
 			return prefs;
 		}
