@@ -104,21 +104,20 @@ public class Joystick_Script : MonoBehaviour
 		if(touchPad) {
 			// Save current rect as the touch zone
 			touchZone = defaultRect;
-		} else {
-			// Store the Touch offset
-			guiTouchOffset.x = defaultRect.width * 0.5f;
-			guiTouchOffset.y = defaultRect.height * 0.5f;
-			
-			// Store the center init.pos of the GUI Joystick
-			guiCenter.x = defaultRect.x + guiTouchOffset.x;
-			guiCenter.y = defaultRect.y + guiTouchOffset.y;
-			
-			// Calculate Joystick Boundary
-			guiBoundary.min.x = defaultRect.x - guiTouchOffset.x;
-			guiBoundary.max.x = defaultRect.x + guiTouchOffset.x;
-			guiBoundary.min.y = defaultRect.y - guiTouchOffset.y;
-			guiBoundary.max.y = defaultRect.y + guiTouchOffset.y;
 		}
+		// Store the Touch offset
+		guiTouchOffset.x = defaultRect.width * 0.5f;
+		guiTouchOffset.y = defaultRect.height * 0.5f;
+		
+		// Store the center init.pos of the GUI Joystick
+		guiCenter.x = defaultRect.x + guiTouchOffset.x;
+		guiCenter.y = defaultRect.y + guiTouchOffset.y;
+		
+		// Calculate Joystick Boundary
+		guiBoundary.min.x = defaultRect.x - guiTouchOffset.x;
+		guiBoundary.max.x = defaultRect.x + guiTouchOffset.x;
+		guiBoundary.min.y = defaultRect.y - guiTouchOffset.y;
+		guiBoundary.max.y = defaultRect.y + guiTouchOffset.y;
 	}
 	
 	// Enable the Joystick

@@ -149,15 +149,15 @@ public class TruckScript : MonoBehaviour {
 	}
 
 	public void nextBtnScript(int index){
-		carIndex = index;
 		if (index < cars.Length) {
+			carIndex = index;
 			setLockImage (index);
 		}
 	}
 	
 	public void preBtnScript(int index){
-		carIndex = index;
 		if (index >= 0) {
+			carIndex = index;
 			setLockImage (index);
 		}
 	}

@@ -45,6 +45,10 @@ public class GarageTests {
 		Assert.Equal("pOn", t.playImage.sprite.name);
 		t.nextBtnScript(8);
 		Assert.Equal("2000", t.accelrationValue.text);
+		t.buyCarScript();
+		t.preBtnScript(-1);
+		t.buyCarScript();
+		Assert.False(t.buyCarDialog.activeSelf);
 	}
 
 	[Fact]
