@@ -164,11 +164,11 @@ public class TruckScript : MonoBehaviour {
 	
 	public void playBtnScript(){
 
-		string groundStr = PlayerPrefs.GetString("Car"+carIndex,"no");
+		string boughtStr = PlayerPrefs.GetString("Car"+carIndex,"no");
 
 		GetComponent<AudioSource>().Play ();
 
-		if(groundStr.Equals("yes") || carIndex == 0)
+		if(boughtStr.Equals("yes") || carIndex == 0)
 		{
 			Application.LoadLevel(2);
 			PlayerPrefs.SetInt("Robot",carIndex);
