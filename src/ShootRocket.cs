@@ -46,7 +46,7 @@ public class ShootRocket : MonoBehaviour {
 			
 			if(Vector3.Distance(targetBody.position,transform.position)<20){
 				GameObject go = (GameObject)Instantiate (rlRocket, rocketPoint.transform.position, rocketPoint.transform.rotation);
-				go.transform.GetChild (1).gameObject.name = (gameObject.name);
+				go.transform.GetChild (1).gameObject.name = gameObject.name;
 								
 				go.GetComponent<Rigidbody> ().AddForce (go.transform.TransformDirection (new Vector3 (0, 0, -1)));
 
